@@ -11,10 +11,10 @@ namespace MusicInfoHandlerGUI
   using MediaPortal.Profile;
   using MediaPortal.Util;
 
-  using MusicInfoHandlerGUI.AudioDb;
-  using MusicInfoHandlerGUI.AudioDb.Data;
-  using MusicInfoHandlerGUI.FanArt.tv;
-  using MusicInfoHandlerGUI.FanArt.tv.Data;
+  using global::MusicInfoHandlerGUI.AudioDb;
+  using global::MusicInfoHandlerGUI.AudioDb.Data;
+  using global::MusicInfoHandlerGUI.FanArt.tv;
+  using global::MusicInfoHandlerGUI.FanArt.tv.Data;
 
   using SQLite.NET;
 

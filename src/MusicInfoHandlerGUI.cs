@@ -19,6 +19,7 @@ using MediaPortal.Profile;
 using MediaPortal.TagReader;
 using MediaPortal.Util;
 using SQLite.NET;
+using Action = MediaPortal.GUI.Library.Action;
 
 #endregion
 

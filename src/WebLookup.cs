@@ -325,7 +325,7 @@ namespace MusicInfoHandlerGUI
                 List<AllMusicArtistMatch> artistMatches = null;
                 // A failed or ambiguous artist search skips the album. There is no try/catch here,
                 // so an exception ends the whole thread and leaves the album flag set.
-                if (scraper.GetArtists(strippedArtist, ref artistMatches))
+                if (scraper.GetArtists(strippedArtist, out artistMatches))
                 {
                     if (artistMatches.Count != 1)
                         continue;

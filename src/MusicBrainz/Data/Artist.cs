@@ -23,6 +23,7 @@ namespace MusicInfoHandlerGUI.MusicBrainz.Data
         private LifeSpan _lifeSpan;
         private List<Alias> _aliases;
         private List<Tag> _tags;
+        private List<MusicBrainzLink> _relations;
 
         [JsonProperty("id")]
         public string Id
@@ -110,6 +111,16 @@ namespace MusicInfoHandlerGUI.MusicBrainz.Data
         {
             get { return _tags; }
             set { _tags = value; }
+        }
+
+        /// <summary>
+        /// The url relations, present in a detail lookup made with inc=url-rels.
+        /// </summary>
+        [JsonProperty("relations")]
+        public List<MusicBrainzLink> Relations
+        {
+            get { return _relations; }
+            set { _relations = value; }
         }
     }
 }

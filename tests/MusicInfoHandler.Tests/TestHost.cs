@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using ExampleHost;
+using MediaPortal.Configuration;
+using MediaPortal.GUI.Library;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MusicInfoHandler.Tests
+{
+  /// <summary>
+  /// Starts the example host on a new data folder, as its start command does, with the main form's
+  /// message loop on its own thread, and runs its typed commands there.
+  /// </summary>
+  public sealed class TestHost
+  {
+    private static readonly Form MainForm = StartMainForm();
+    public readonly StringWriter Output = new StringWriter();
+    public readonly Host Host;
+    public readonly string DataFolder;
+
+    /// <param name="library">One track a line: artist|album artist|album|title.</param>
+    /// <param name="settingsOff">The "musicinfohandler" settings switched off before the start.</param>
+    /// <param name="dataFolder">A data folder to start again on; a new one by default.</param>
+    public TestHost(string library = null, string[] settingsOff = null, string dataFolder = null)
+    {
+      DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "mih-" + Guid.NewGuid().ToString("N"));
+      Directory.CreateDirectory(DataFolder);
+      if (library != null) File.WriteAllText(Path.Combine(DataFolder, "library.txt"), library.Replace('|', '\t'));
+      Config.SetBaseFolder(DataFolder);
+      foreach (string setting in settingsOff ?? new string[0]) MediaPortal.Profile.MPSettings.Instance.SetValueAsBool("musicinfohandler", setting, false);
+      Console.SetOut(Output);
+      Host = new Host(Output);
+      OnUiThread(() => Host.Start(DataFolder));
+    }
+
+    public static void OnUiThread(System.Action action)
+    {
+      MainForm.Invoke(action);
+    }
+
+    private static Form StartMainForm()
+    {
+      var ready = new ManualResetEvent(false);
+      var form = new Form();
+      var thread = new Thread(() =>
+        {
+          form.Load += (sender, e) => ready.Set();
+          Application.Run(form);
+        }) {IsBackground = true};
+      thread.SetApartmentState(ApartmentState.STA);
+      thread.Start();
+      ready.WaitOne();
+      GUIGraphicsContext.form = form;
+      return form;
+    }
+
+    /// <summary>Runs a typed command, answering the dialogs with the given lines, and returns what it printed.</summary>
+    public string Run(string command, params string[] answers)
+    {
+      Console.SetIn(new StringReader(string.Join("\n", answers) + "\n"));
+      int start = Output.ToString().Length;
+      OnUiThread(() => Host.Execute(command));
+      return Output.ToString().Substring(start);
+    }
+
+    public string Log
+    {
+      get
+      {
+        string file = Config.GetFile(Config.Dir.Log, "MediaPortal.log");
+        return File.Exists(file) ? File.ReadAllText(file) : string.Empty;
+      }
+    }
+
+    /// <summary>Waits until the background scrapes started by registration have ended.</summary>
+    public TestHost WaitForScrapes()
+    {
+      for (int i = 0; i < 600 && !Regex.IsMatch(Log, "Finished artist details"); i++) Thread.Sleep(100);
+      return this;
+    }
+
+    public string[] Rows(string sql)
+    {
+      return MediaPortal.Music.Database.MusicDatabase.DirectExecute(sql).Rows.Select(r => string.Join("|", r.fields)).ToArray();
+    }
+  }
+}

@@ -149,12 +149,12 @@ namespace MusicInfoHandlerGUI
             string tracks = string.Empty;
             List<AudioDbTrack> audioDbTracks = _audioDbAPI.GetTracksByAlbumId(album.IdAlbum);
             // Tracks are ordered by disc (a missing disc counts as 0), then by track id. Each
-            // track is written as number@title@seconds, and the duration in milliseconds is
+            // track is written as number@title@seconds|, and the duration in milliseconds is
             // integer-divided, so 215900 ms becomes 215.
             if (audioDbTracks != null)
             {
               // Tracks
-              tracks = audioDbTracks.OrderBy(t => t.IntCD ?? 0).ThenBy(t => t.IdTrack).Aggregate(tracks, (current, track) => current + track.IntTrackNumber + "@" + track.StrTrack + "@" + (track.IntDuration / 1000));
+              tracks = audioDbTracks.OrderBy(t => t.IntCD ?? 0).ThenBy(t => t.IdTrack).Aggregate(tracks, (current, track) => current + track.IntTrackNumber + "@" + track.StrTrack + "@" + (track.IntDuration / 1000) + "|");
             }
 
             // Add album info to DB
@@ -332,7 +332,11 @@ namespace MusicInfoHandlerGUI
 
           Log.Debug("Searching for details for: {0}", rawName);
           AudioDbArtist artist;
-          if (!GetArtistByName(rawName, out artist)) continue;
+          if (!GetArtistByName(rawName, out artist))
+          {
+            Log.Debug("Unable to locate artist on theaudiodb.com: {0}", rawName);
+            continue;
+          }
           DownloadArtistDetails(artist, artistName);
           _processedArtists.Add(artistName);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -19,21 +20,25 @@ namespace MusicInfoHandler.Tests
   /// </summary>
   public sealed class TestHost
   {
+    private static readonly int WebServicesPort = StartWebServices();
     private static readonly Form MainForm = StartMainForm();
     public readonly StringWriter Output = new StringWriter();
     public readonly Host Host;
     public readonly string DataFolder;
 
     /// <param name="library">One track a line: artist|album artist|album|title.</param>
-    /// <param name="settingsOff">The "musicinfohandler" settings switched off before the start.</param>
+    /// <param name="settings">"musicinfohandler" settings set before the start, as entry=value.</param>
     /// <param name="dataFolder">A data folder to start again on; a new one by default.</param>
-    public TestHost(string library = null, string[] settingsOff = null, string dataFolder = null)
+    public TestHost(string library = null, string[] settings = null, string dataFolder = null)
     {
       DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "mih-" + Guid.NewGuid().ToString("N"));
       Directory.CreateDirectory(DataFolder);
       if (library != null) File.WriteAllText(Path.Combine(DataFolder, "library.txt"), library.Replace('|', '\t'));
       Config.SetBaseFolder(DataFolder);
-      foreach (string setting in settingsOff ?? new string[0]) MediaPortal.Profile.MPSettings.Instance.SetValueAsBool("musicinfohandler", setting, false);
+      foreach (string[] setting in (settings ?? new string[0]).Select(s => s.Split('=')))
+      {
+        MediaPortal.Profile.MPSettings.Instance.SetValue("musicinfohandler", setting[0], setting[1]);
+      }
       Console.SetOut(Output);
       Host = new Host(Output);
       OnUiThread(() => Host.Start(DataFolder));
@@ -42,6 +47,14 @@ namespace MusicInfoHandler.Tests
     public static void OnUiThread(System.Action action)
     {
       MainForm.Invoke(action);
+    }
+
+    /// <summary>Starts the web-service replacement on the sample catalogue and points the proxy at it.</summary>
+    private static int StartWebServices()
+    {
+      int port = new WebServices.WebServices(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "catalogue.json")).Start(0);
+      WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+      return port;
     }
 
     private static Form StartMainForm()
@@ -83,6 +96,18 @@ namespace MusicInfoHandler.Tests
     {
       for (int i = 0; i < 600 && !Regex.IsMatch(Log, "Finished artist details"); i++) Thread.Sleep(100);
       return this;
+    }
+
+    public string Thumb(string subFolder, string name, bool large = false)
+    {
+      string thumb = MediaPortal.Util.Utils.GetCoverArtName(Config.GetSubFolder(Config.Dir.Thumbs, subFolder), name);
+      return large ? MediaPortal.Util.Utils.ConvertToLargeCoverArt(thumb) : thumb;
+    }
+
+    /// <summary>The image that the web-service replacement serves at that URL.</summary>
+    public static byte[] Image(string url)
+    {
+      using (var client = new WebClient()) return client.DownloadData(url);
     }
 
     public string[] Rows(string sql)

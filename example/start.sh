@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Starts the example host on a data folder (a copy of example/data by default), with the
+# web-service replacement on port 8765 as its HTTP proxy; the replacement stops with the host.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+dotnet build MusicInfoHandler.sln -nologo -v q
+data="${1:-/tmp/musicinfohandler}"
+[ -d "$data" ] || cp -r example/data "$data"
+mono stubs/WebServices/bin/Debug/net48/WebServices.exe stubs/WebServices/catalogue.json 8765 > "$data/webservices.log" 2>&1 &
+server=$!
+trap 'kill $server' EXIT
+sleep 1
+http_proxy=http://127.0.0.1:8765 xvfb-run -a mono example/bin/Debug/net48/ExampleHost.exe "$data"

@@ -174,13 +174,16 @@ namespace MusicInfoHandlerGUI
     }
 
     /// <summary>
-    /// Starts the artist thumbnail scrape as soon as the window is registered, before the user
-    /// opens it.
+    /// Starts the artist thumbnail scrape and the background web lookups as soon as the window is
+    /// registered, before the user opens it.
     /// </summary>
     public override void OnAdded()
     {
       var scraper = new ArtistThumbScraper();
       scraper.StartArtistThumbScrape();
+      var webLookup = new WebLookup();
+      webLookup.StartArtistScraping();
+      webLookup.StartAlbumScraping();
     }
 
     public override bool Init()

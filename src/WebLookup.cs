@@ -331,8 +331,9 @@ namespace MusicInfoHandlerGUI
                         continue;
 
                     var artistUrl = artistMatches[0];
+                    string albumUrl;
 
-                    if (albumInfo.Parse(artistUrl.ArtistUrl))
+                    if (scraper.GetAlbumUrl(strAlbum, artistUrl.ArtistUrl, out albumUrl) && albumInfo.Parse(albumUrl))
                     {
                         var tmpAlbumInfo = albumInfo.Get();
                         tmpAlbumInfo.AlbumArtist = strArtist;

@@ -94,7 +94,11 @@ namespace MusicInfoHandler.Tests
     /// <summary>Waits until the background scrapes started by registration have ended.</summary>
     public TestHost WaitForScrapes()
     {
-      for (int i = 0; i < 600 && !Regex.IsMatch(Log, "Finished artist details"); i++) Thread.Sleep(100);
+      for (int i = 0; i < 600 && !(Log.Contains("Finished artist details") &&
+                                   Regex.Matches(Log, "Lookups complete|No artists Found in Database").Count == 2); i++)
+      {
+        Thread.Sleep(100);
+      }
       return this;
     }
 

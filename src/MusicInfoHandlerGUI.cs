@@ -381,7 +381,7 @@ namespace MusicInfoHandlerGUI
         string album = row.fields[0].Trim();
         string albumArtist = row.fields[1].Trim();
 
-        if (albumArtist == "Various Artists")
+        if (albumArtist.Equals("Various Artists", StringComparison.OrdinalIgnoreCase))
           continue;
 
         var tag = new MusicTag {AlbumArtist = albumArtist, Album = album, Artist = albumArtist};

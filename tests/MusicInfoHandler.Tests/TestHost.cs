@@ -87,7 +87,9 @@ namespace MusicInfoHandler.Tests
       get
       {
         string file = Config.GetFile(Config.Dir.Log, "MediaPortal.log");
-        return File.Exists(file) ? File.ReadAllText(file) : string.Empty;
+        if (!File.Exists(file)) return string.Empty;
+        // Shared for writing too, so that the host's threads can go on logging while it is read.
+        using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) return reader.ReadToEnd();
       }
     }
 

@@ -217,6 +217,7 @@ namespace MusicInfoHandlerGUI
       MissingItems.Add(new GUIListItem {Label = "Missing Artists"});
       MissingItems.Add(new GUIListItem {Label = "Missing Album Artists"});
       MissingItems.Add(new GUIListItem {Label = "Missing Albums"});
+      MissingItems.Add(new GUIListItem {Label = "Artist Thumbs"});
       
       _viewLevel = ViewLevel.Top;
       GUIPropertyManager.SetProperty("#itemcount", String.Empty);
@@ -255,6 +256,10 @@ namespace MusicInfoHandlerGUI
               // query's album and album artist.
               var tag = (MusicTag) selectedItem.MusicTag;
               ShowAlbumInfo(GetID, tag.AlbumArtist, tag.Album, tag);
+              break;
+            case ViewLevel.AllArtistThumbs:
+              MusicThumbHandler.Artist = selectedItem.Label;
+              GUIWindowManager.ActivateWindow(5198);
               break;
           }
         }
@@ -403,6 +408,7 @@ namespace MusicInfoHandlerGUI
       MusicDatabase mdb = MusicDatabase.Instance;
       var artists = new ArrayList();
       mdb.GetAllArtists(ref artists);
+      MissingItems.Clear();
 
       foreach (var artist in artists)
       {

@@ -2,8 +2,11 @@
 
 using System.CodeDom.Compiler;
 using System.ComponentModel;
+using System.IO;
 using MediaPortal.GUI.Library;
 using MediaPortal.Util;
+using MusicInfoHandlerGUI.AudioDb;
+using MusicInfoHandlerGUI.FanArt.tv;
 
 #endregion
 
@@ -74,8 +77,25 @@ namespace MusicInfoHandlerGUI
             base.OnPageLoad();
         }
 
+        /// <summary>
+        /// Finds the artist as the startup scrape does, by name on TheAudioDB and then by its
+        /// MusicBrainz id on fanart.tv, and lists one item per artist thumb.
+        /// </summary>
         private void LoadDetails()
         {
+            ArtistList.Clear();
+            var artists = new AudioDbAPI("YOUR_AUDIODB_API_KEY").GetArtistByName(_artist);
+            if (artists == null || artists.Count != 1) return;
+
+            var thumbs = new FanArtTvAPI("YOUR_FANARTTV_API_KEY").GetArtistThumbs(artists[0].StrMusicBrainzID);
+            if (thumbs.ArtistImages == null) return;
+
+            foreach (var thumb in thumbs.ArtistImages)
+            {
+                var item = new GUIListItem {Label = thumb.Url};
+                ArtistList.Add(item);
+                SortThumbs(thumb.Url, item);
+            }
         }
 
         public static string Artist
@@ -104,11 +124,11 @@ namespace MusicInfoHandlerGUI
             return WindowId;
         }
 
-        private void SortThumbs()
+        private void SortThumbs(string thumbUrl, GUIListItem listItem)
         {
-            var trackImgURL = string.Empty;
-            var tmpThumb = string.Empty;
-            GUIListItem item = null;
+            var trackImgURL = thumbUrl;
+            var tmpThumb = Path.GetTempFileName();
+            GUIListItem item = listItem;
             var worker = new BackgroundWorker();
             // The lambda captures the locals, so it sees their values when the worker runs, not
             // when it is wired up.

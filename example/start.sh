@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts the example host on a data folder (a copy of example/data by default), with the
 # web-service replacement on port 8765 as its HTTP proxy; the replacement stops with the host.
+# It uses the display in DISPLAY when there is one, else Xvfb.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build MusicInfoHandler.sln -nologo -v q
@@ -10,4 +11,6 @@ mono stubs/WebServices/bin/Debug/net48/WebServices.exe stubs/WebServices/catalog
 server=$!
 trap 'kill $server' EXIT
 sleep 1
-http_proxy=http://127.0.0.1:8765 xvfb-run -a mono example/bin/Debug/net48/ExampleHost.exe "$data"
+# On a display the setup form can be used; without one the host runs under Xvfb.
+if [ -n "${DISPLAY:-}" ]; then run=(); else run=(xvfb-run -a); fi
+http_proxy=http://127.0.0.1:8765 "${run[@]}" mono example/bin/Debug/net48/ExampleHost.exe "$data"

@@ -114,17 +114,17 @@ namespace ExampleHost
     {
       string[] words = command.Trim().Split(' ');
       var list = GUIWindowManager.ActiveWindow == null ? null : GUIWindowManager.ActiveWindow.FocusedControl as GUIFacadeControl;
-      int number;
+      int number = -1;
       bool hasNumber = words.Length > 1 && int.TryParse(words[1], out number);
       switch (words[0])
       {
         case "open":
-          if (hasNumber) GUIWindowManager.ActivateWindow(int.Parse(words[1]));
+          if (hasNumber) GUIWindowManager.ActivateWindow(number);
           break;
         case "pick":
-          if (hasNumber && list != null)
+          if (hasNumber && list != null && number >= 0 && number < list.Count)
           {
-            list.SelectedListItemIndex = int.Parse(words[1]);
+            list.SelectedListItemIndex = number;
             GUIWindowManager.OnAction(new MediaPortal.GUI.Library.Action(MediaPortal.GUI.Library.Action.ActionType.ACTION_SELECT_ITEM));
           }
           break;

@@ -28,7 +28,14 @@ namespace ExampleHost
           string line;
           while (Prompt() && (line = Console.ReadLine()) != null && line.Trim() != "quit")
           {
-            form.Invoke((MethodInvoker)(() => host.Execute(line)));
+            try
+            {
+              form.Invoke((MethodInvoker)(() => host.Execute(line)));
+            }
+            catch (Exception ex)
+            {
+              Console.WriteLine("error: {0}", ex.Message);
+            }
           }
           form.Invoke((MethodInvoker)form.Close);
         }) {IsBackground = true};

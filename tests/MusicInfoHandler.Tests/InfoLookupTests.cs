@@ -60,7 +60,7 @@ namespace MusicInfoHandler.Tests
     [Fact]
     public void PrefixedNameIsSearchedWithItsPrefixRestoredAndStoredAsInTheLibrary()
     {
-      var host = new TestHost("\"Verve, The\"|Verve, The|Urban Hymns|Lucky Man\n".Replace("\"", "")).WaitForScrapes();
+      var host = new TestHost("Verve, The|Verve, The|Urban Hymns|Lucky Man\n").WaitForScrapes();
       MPSettings.Instance.SetValueAsBool("musicfiles", "stripartistprefixes", true);
       host.Run("open 1599");
       host.Run("pick 0");

@@ -50,13 +50,15 @@ namespace MusicInfoHandlerGUI
         protected string DownloadJSON(string url)
         {
             // A new client per call, so header changes apply to the next request.
-            var client = new CompressionWebClient(EnableCompression);
-            client.Encoding = Encoding.UTF8;
+            using (var client = new CompressionWebClient(EnableCompression))
+            {
+                client.Encoding = Encoding.UTF8;
 
-            foreach (var header in Headers)
-                client.Headers[header.Key] = header.Value;
+                foreach (var header in Headers)
+                    client.Headers[header.Key] = header.Value;
 
-            return client.DownloadString(url);
+                return client.DownloadString(url);
+            }
         }
 
         public bool DownloadFile(string url, string downloadFile)
@@ -68,8 +70,8 @@ namespace MusicInfoHandlerGUI
 
             try
             {
-                var client = new WebClient();
-                client.DownloadFile(url, downloadFile);
+                using (var client = new WebClient())
+                    client.DownloadFile(url, downloadFile);
             }
             catch (Exception)
             {

@@ -71,13 +71,14 @@ namespace MusicInfoHandlerGUI
 
         public void StartArtistScraping()
         {
-            // The flag is set inside the new thread, not here, so two quick calls can both pass
-            // this check and start two threads.
+            // The flag is set here, before the thread starts, so a second quick call is refused.
             if (_isAristScraping)
             {
                 Log.Info("MusicInfoHandler: Artist scraping already in progress.  Ignoring request to start scraping.");
                 return;
             }
+
+            _isAristScraping = true;
 
             //Start scraping in a seperate thread
             var newThread = new Thread(ProcessArtists) { Name = "MusicInfoHandler: Artist" };
@@ -91,6 +92,8 @@ namespace MusicInfoHandlerGUI
                 Log.Info("MusicInfoHandler: Album scraping already in progress.  Ignoring request to start scraping.");
                 return;
             }
+
+            _isAlbumScraping = true;
 
             //Start scraping in a seperate thread
             var newThread = new Thread(ProcessAlbums) { Name = "MusicInfoHandler: Album" };
@@ -120,14 +123,14 @@ namespace MusicInfoHandlerGUI
                         if (!aStrippedArtist.ToLowerInvariant().EndsWith(prefix.ToLowerInvariant()))
                             continue;
 
-                        var strippedIndex = aStrippedArtist.IndexOf(',');
+                        var strippedIndex = aStrippedArtist.LastIndexOf(',');
 
                         // An index of 0 means the name starts with a comma, which would leave
                         // nothing before the prefix.
                         if (strippedIndex <= 0)
                             continue;
 
-                        // Cuts at the first comma, so "Earth, Wind, The" becomes "The Earth".
+                        // Cuts at the last comma, so "Earth, Wind, The" becomes "The Earth, Wind".
                         aStrippedArtist = aStrippedArtist.Remove(strippedIndex);
                         var tempPrefix = prefix.Trim(' ', ',');
                         aStrippedArtist = tempPrefix + " " + aStrippedArtist;

@@ -41,14 +41,14 @@ namespace MusicInfoHandlerGUI
         /// Static flags are shared across instances, so IsScraping reports a run started by any
         /// instance.
         /// </summary>
-        private static bool _isAristScraping;
+        private static bool _isArtistScraping;
         private static bool _isAlbumScraping;
 
         private readonly MusicBrainzAPI _mb;
 
         public static bool IsScraping
         {
-            get { return _isAristScraping || _isAlbumScraping; }
+            get { return _isArtistScraping || _isAlbumScraping; }
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace MusicInfoHandlerGUI
             }
 
             _isAlbumScraping = false;
-            _isAristScraping = false;
+            _isArtistScraping = false;
 
             _mb = new MusicBrainzAPI();
         }
@@ -72,13 +72,13 @@ namespace MusicInfoHandlerGUI
         public void StartArtistScraping()
         {
             // The flag is set here, before the thread starts, so a second quick call is refused.
-            if (_isAristScraping)
+            if (_isArtistScraping)
             {
                 Log.Info("MusicInfoHandler: Artist scraping already in progress.  Ignoring request to start scraping.");
                 return;
             }
 
-            _isAristScraping = true;
+            _isArtistScraping = true;
 
             //Start scraping in a seperate thread
             var newThread = new Thread(ProcessArtists) { Name = "MusicInfoHandler: Artist" };
@@ -109,13 +109,11 @@ namespace MusicInfoHandlerGUI
         {
             try
             {
-                string[] arr = null;
-                var txt = _artistPrefixes;
-                arr = txt.Split(',');
+                var prefixes = _artistPrefixes.Split(',');
 
-                if (arr.Length > 0)
+                if (prefixes.Length > 0)
                 {
-                    foreach (var prefix in arr)
+                    foreach (var prefix in prefixes)
                     {
                         // The prefixes come from splitting "The, Les, Die" on commas, so all but
                         // the first keep a leading space. " Les" therefore only matches a name
@@ -123,17 +121,17 @@ namespace MusicInfoHandlerGUI
                         if (!aStrippedArtist.ToLowerInvariant().EndsWith(prefix.ToLowerInvariant()))
                             continue;
 
-                        var strippedIndex = aStrippedArtist.LastIndexOf(',');
+                        var commaIndex = aStrippedArtist.LastIndexOf(',');
 
                         // An index of 0 means the name starts with a comma, which would leave
                         // nothing before the prefix.
-                        if (strippedIndex <= 0)
+                        if (commaIndex <= 0)
                             continue;
 
                         // Cuts at the last comma, so "Earth, Wind, The" becomes "The Earth, Wind".
-                        aStrippedArtist = aStrippedArtist.Remove(strippedIndex);
-                        var tempPrefix = prefix.Trim(' ', ',');
-                        aStrippedArtist = tempPrefix + " " + aStrippedArtist;
+                        aStrippedArtist = aStrippedArtist.Remove(commaIndex);
+                        var trimmedPrefix = prefix.Trim(' ', ',');
+                        aStrippedArtist = trimmedPrefix + " " + aStrippedArtist;
 
                         return aStrippedArtist;
                     }
@@ -155,7 +153,7 @@ namespace MusicInfoHandlerGUI
         /// </summary>
         private void ProcessArtists()
         {
-            _isAristScraping = true;
+            _isArtistScraping = true;
 
             Log.Debug("Starting Artist scraping thread");
 
@@ -167,7 +165,7 @@ namespace MusicInfoHandlerGUI
             if (_artistResults.Rows.Count == 0)
             {
                 Log.Info("MusicInfoHandler: No artists Found in Database");
-                _isAristScraping = false;
+                _isArtistScraping = false;
                 return;
             }
 
@@ -175,11 +173,8 @@ namespace MusicInfoHandlerGUI
             // failed lookups continue without pausing.
             const int sleepTimeMs = 2500;
 
-
-            var scraper = new AllmusicSiteScraper();
-
             //Lookup all the artist information
-            foreach (var strArtist in _artistResults.Rows.Select(row => row.fields[0]).Select(a => a).Where(strArtist => !string.IsNullOrEmpty(strArtist.Trim())).Where(strArtist => strArtist.ToLower() != "unknown" && strArtist.ToLower() != "various" && strArtist.ToLower() != "various artists"))
+            foreach (var strArtist in _artistResults.Rows.Select(row => row.fields[0]).Where(strArtist => !string.IsNullOrEmpty(strArtist.Trim())).Where(strArtist => strArtist.ToLower() != "unknown" && strArtist.ToLower() != "various" && strArtist.ToLower() != "various artists"))
             {
                 // The database key stays the stored form. Only the search uses the name with the
                 // prefix restored.
@@ -215,21 +210,15 @@ namespace MusicInfoHandlerGUI
                         continue;
                     }
 
-                    var amgArtistId = artistDetails.Relations.Where(mbDetail => mbDetail.Type == "allmusic").Select(mbDetail => mbDetail.MusicBrainzLinkDetails.URL).FirstOrDefault();
+                    var amgArtistUrl = artistDetails.Relations.Where(mbDetail => mbDetail.Type == "allmusic").Select(mbDetail => mbDetail.MusicBrainzLinkDetails.URL).FirstOrDefault();
 
-                    if (string.IsNullOrEmpty(amgArtistId))
+                    if (string.IsNullOrEmpty(amgArtistUrl))
                     {
                         Log.Debug("Unable to process artist.   No AMG relation found");
                         continue;
                     }
 
-                    var artistUrl = new AllMusicArtistMatch
-                    {
-                        Artist = strArtist,
-                        ArtistUrl = amgArtistId
-                    };
-
-                    if (artistInfo.Parse(artistUrl.ArtistUrl))
+                    if (artistInfo.Parse(amgArtistUrl))
                     {
                         var tmpArtistInfo = artistInfo.Get();
                         tmpArtistInfo.Artist = strArtist;
@@ -270,7 +259,7 @@ namespace MusicInfoHandlerGUI
             }
 
             Log.Info("Lookups complete");
-            _isAristScraping = false;
+            _isArtistScraping = false;
         }
 
         /// <summary>
@@ -325,7 +314,7 @@ namespace MusicInfoHandlerGUI
 
                 //Search for artist first
                 var scraper = new AllmusicSiteScraper();
-                List<AllMusicArtistMatch> artistMatches = null;
+                List<AllMusicArtistMatch> artistMatches;
                 // A failed or ambiguous artist search skips the album. There is no try/catch here,
                 // so an exception ends the whole thread and leaves the album flag set.
                 if (scraper.GetArtists(strippedArtist, out artistMatches))
@@ -333,10 +322,10 @@ namespace MusicInfoHandlerGUI
                     if (artistMatches.Count != 1)
                         continue;
 
-                    var artistUrl = artistMatches[0];
+                    var artistMatch = artistMatches[0];
                     string albumUrl;
 
-                    if (scraper.GetAlbumUrl(strAlbum, artistUrl.ArtistUrl, out albumUrl) && albumInfo.Parse(albumUrl))
+                    if (scraper.GetAlbumUrl(strAlbum, artistMatch.ArtistUrl, out albumUrl) && albumInfo.Parse(albumUrl))
                     {
                         var tmpAlbumInfo = albumInfo.Get();
                         tmpAlbumInfo.AlbumArtist = strArtist;

@@ -112,13 +112,13 @@ namespace MusicInfoHandlerGUI
       // both columns, so "| The Beatles |" becomes "the beatles". DISTINCT then yields each
       // artist/album pair once, however many tracks it has.
       SQLiteResultSet albumResults = MusicDatabase.DirectExecute("select distinct rtrim(ltrim(lower(strAlbumArtist), '| '), ' |'), lower(strAlbum) from tracks");
-      foreach (SQLiteResultSet.Row idx in albumResults.Rows)
+      foreach (SQLiteResultSet.Row albumRow in albumResults.Rows)
       {
         try
         {
           // Clean up the album names
-          string artistName = idx.fields[0];
-          string albumName = idx.fields[1];
+          string artistName = albumRow.fields[0];
+          string albumName = albumRow.fields[1];
           string rawName = artistName;
           if (_strippedPrefixes) rawName = UndoArtistPrefix(artistName);
 
@@ -476,16 +476,15 @@ namespace MusicInfoHandlerGUI
     {
       try
       {
-        string[] strippedPrefix = null;
         // Entries keep their surrounding spaces. "The, Les, Die" splits into "The", " Les" and "
         // Die", and they are trimmed only after a match.
-        strippedPrefix = _artistPrefixes.Split(new[] { ',' });
+        string[] prefixes = _artistPrefixes.Split(',');
 
-        if (strippedPrefix.Length > 0)
+        if (prefixes.Length > 0)
         {
-          for (int iPrefix = 0; iPrefix < strippedPrefix.Length; iPrefix++)
+          for (int iPrefix = 0; iPrefix < prefixes.Length; iPrefix++)
           {
-            string prefix = strippedPrefix[iPrefix];
+            string prefix = prefixes[iPrefix];
             // A stripped name carries the prefix at its end. For example, "beatles, the" ends with
             // "the".
             if (!aStrippedArtist.ToLowerInvariant().EndsWith(prefix.ToLowerInvariant()))
@@ -493,9 +492,9 @@ namespace MusicInfoHandlerGUI
 
             // A comma at position 0, or no comma at all, means there is no name before the prefix,
             // so the next prefix is tried.
-            int number = aStrippedArtist.IndexOf(',');
-            if (number <= 0) continue;
-            aStrippedArtist = aStrippedArtist.Remove(number);
+            int commaIndex = aStrippedArtist.IndexOf(',');
+            if (commaIndex <= 0) continue;
+            aStrippedArtist = aStrippedArtist.Remove(commaIndex);
 
             prefix = prefix.Trim(new[] { ' ', ',' });
             // For "beatles, the", the text is cut at index 7 to "beatles" and the trimmed prefix

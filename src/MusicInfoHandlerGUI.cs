@@ -259,7 +259,7 @@ namespace MusicInfoHandlerGUI
               break;
             case ViewLevel.AllArtistThumbs:
               MusicThumbHandler.Artist = selectedItem.Label;
-              GUIWindowManager.ActivateWindow(5198);
+              GUIWindowManager.ActivateWindow(MusicThumbHandler.WindowId);
               break;
           }
         }
@@ -405,9 +405,8 @@ namespace MusicInfoHandlerGUI
 
     private void LoadAllArtists()
     {
-      MusicDatabase mdb = MusicDatabase.Instance;
       var artists = new ArrayList();
-      mdb.GetAllArtists(ref artists);
+      MusicDatabase.Instance.GetAllArtists(ref artists);
       MissingItems.Clear();
 
       foreach (var artist in artists)
@@ -423,7 +422,7 @@ namespace MusicInfoHandlerGUI
       var dlgOk = (GUIDialogOK)GUIWindowManager.GetWindow((int)Window.WINDOW_DIALOG_OK);
       // The flag stays true while nothing has been found. Setting it to false means details are
       // available to show.
-      bool success = true;
+      bool notFound = true;
       var artistInfo = new ArtistInfo();
       var musicArtistInfo = new MusicArtistInfo();
 
@@ -431,7 +430,7 @@ namespace MusicInfoHandlerGUI
       if (MusicDatabase.Instance.GetArtistInfo(artistName, ref artistInfo))
       {
         musicArtistInfo.Set(artistInfo);
-        success = false;
+        notFound = false;
       }
       else
       {
@@ -481,7 +480,7 @@ namespace MusicInfoHandlerGUI
           {
             Log.Debug("Single Artist Match Found");
             match = artists[0];
-            success = false;
+            notFound = false;
           }
           else
           {
@@ -553,7 +552,7 @@ namespace MusicInfoHandlerGUI
             musicArtistInfo.Artist = artistName;
             //done
             MusicDatabase.Instance.AddArtistInfo(musicArtistInfo.Get());
-            success = false;
+            notFound = false;
           }
         }
       }
@@ -565,7 +564,7 @@ namespace MusicInfoHandlerGUI
         progress = null;
       }
 
-      if (!success)
+      if (!notFound)
       {
         var infoDlg = (GUIMusicArtistInfo)GUIWindowManager.GetWindow((int)Window.WINDOW_ARTIST_INFO);
         if (null != infoDlg)
@@ -611,7 +610,7 @@ namespace MusicInfoHandlerGUI
 
       var progress = (GUIDialogProgress)GUIWindowManager.GetWindow((int)Window.WINDOW_DIALOG_PROGRESS);
       var dlgOk = (GUIDialogOK)GUIWindowManager.GetWindow((int)Window.WINDOW_DIALOG_OK);
-      bool success = true;
+      bool notFound = true;
       var albumInfo = new AlbumInfo();
       var musicAlbumInfo = new MusicAlbumInfo();
       var artistMatch = new AllMusicArtistMatch();
@@ -620,7 +619,7 @@ namespace MusicInfoHandlerGUI
       if (MusicDatabase.Instance.GetAlbumInfo(albumName, artistName, ref albumInfo))
       {
         musicAlbumInfo.Set(albumInfo);
-        success = false;
+        notFound = false;
       }
       else
       {
@@ -743,7 +742,7 @@ namespace MusicInfoHandlerGUI
               musicAlbumInfo.Artist = artistName;
               musicAlbumInfo.Title = albumName;
               MusicDatabase.Instance.AddAlbumInfo(musicAlbumInfo.Get());
-              success = false;
+              notFound = false;
             }
           }
         }
@@ -751,7 +750,7 @@ namespace MusicInfoHandlerGUI
 
       // If the direct album search failed, the user picks from the artist's discography pages
       // instead.
-      if (success)
+      if (notFound)
       {
         // try an alternative method of getting the album
         if (null != progress)
@@ -797,7 +796,7 @@ namespace MusicInfoHandlerGUI
                   musicAlbumInfo.Artist = artistName;
                   musicAlbumInfo.Title = albumName;
                   MusicDatabase.Instance.AddAlbumInfo(musicAlbumInfo.Get());
-                  success = false;
+                  notFound = false;
                 }
               }
             }
@@ -813,7 +812,7 @@ namespace MusicInfoHandlerGUI
         progress = null;
       }
 
-      if (!success)
+      if (!notFound)
       {
         var infoDlg = (GUIMusicInfo)GUIWindowManager.GetWindow((int)Window.WINDOW_MUSIC_INFO);
         if (null != infoDlg)
@@ -920,11 +919,10 @@ namespace MusicInfoHandlerGUI
     {
       try
       {
-        string[] prefixes = null;
         // Splitting "The, Les, Die" leaves leading spaces (" Les"), so those entries only match
         // when the name ends with ", Les". The spaces are trimmed before the prefix is put in
         // front.
-        prefixes = _artistPrefixes.Split(',');
+        string[] prefixes = _artistPrefixes.Split(',');
         if (prefixes.Length > 0)
         {
           foreach (string prefix in prefixes)
@@ -937,8 +935,8 @@ namespace MusicInfoHandlerGUI
               if (i > 0)
               {
                 aStrippedArtist = aStrippedArtist.Remove(i);
-                string strippedArtist = prefix.Trim(new[] {' ', ','});
-                aStrippedArtist = strippedArtist + " " + aStrippedArtist;
+                string trimmedPrefix = prefix.Trim(new[] {' ', ','});
+                aStrippedArtist = trimmedPrefix + " " + aStrippedArtist;
                 return aStrippedArtist;
               }
             }
@@ -1003,8 +1001,7 @@ namespace MusicInfoHandlerGUI
 
       // Sorted ascending, so the lowest MatchScore is listed first. The select dialog shows items
       // in this order, and its returned index is used against this same sorted list.
-      List<AlbumMatch> sortedList = albumList.OrderBy(x => x.MatchScore).ToList();
-      return sortedList;
+      return albumList.OrderBy(x => x.MatchScore).ToList();
     }
 
     private static bool GetHtml(string strURL, out string strHtml)

@@ -38,7 +38,7 @@ namespace MusicInfoHandlerGUI
         /// <summary>
         /// Must match the window id the skin and any navigation to this window use.
         /// </summary>
-        private const int WindowId = 5198;
+        internal const int WindowId = 5198;
 
         [SkinControl((int) SkinControlIDs.LST_ITEMS)] // list control for Artist
         protected GUIFacadeControl ArtistList = null;

@@ -94,7 +94,7 @@ namespace MusicInfoHandlerGUI
             {
                 var item = new GUIListItem {Label = thumb.Url};
                 ArtistList.Add(item);
-                SortThumbs(thumb.Url, item);
+                DownloadThumb(thumb.Url, item);
             }
         }
 
@@ -124,15 +124,11 @@ namespace MusicInfoHandlerGUI
             return WindowId;
         }
 
-        private void SortThumbs(string thumbUrl, GUIListItem listItem)
+        private void DownloadThumb(string thumbUrl, GUIListItem listItem)
         {
-            var trackImgURL = thumbUrl;
             var tmpThumb = Path.GetTempFileName();
-            GUIListItem item = listItem;
             var worker = new BackgroundWorker();
-            // The lambda captures the locals, so it sees their values when the worker runs, not
-            // when it is wired up.
-            worker.DoWork += delegate { ImageDownloadDoWork(trackImgURL, tmpThumb, item, false); };
+            worker.DoWork += delegate { ImageDownloadDoWork(thumbUrl, tmpThumb, listItem, false); };
             worker.RunWorkerAsync();
         }
 
